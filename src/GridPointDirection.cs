@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum GridPointDirection
+{
+    North, 
+    East, 
+    South, 
+    West
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum RotationAmount
+{
+    None,
+    Quarter,
+    Half,
+    ThreeQuarter
+}
