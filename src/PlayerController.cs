@@ -31,6 +31,7 @@ public class PlayerController : Singleton<PlayerController>
     public float hiSpeed = 0.08f;
 
     public int smashTimesToStart = 5;
+    private int smashCount = 0;
 
     public Color noChargeColor = Color.red;
     public Color fullChargeColor = Color.yellow;
@@ -76,6 +77,7 @@ public class PlayerController : Singleton<PlayerController>
             spriteRenderer.transform.rotation = Quaternion.Euler(0.0f, 0.0f, 0.0f);
 
             this.isDead = true;
+            this.smashCount = 0;
 
             CameraController.Get().moveTo(0);
 
@@ -88,6 +90,14 @@ public class PlayerController : Singleton<PlayerController>
         else
         {
             Debug.LogWarning("Could not find any start points");
+        }
+    }
+
+    void Update()
+    {
+        if (isDead && Input.anyKeyDown && ++smashCount >= smashTimesToStart)
+        {
+            isDead = false;
         }
     }
 
