@@ -113,7 +113,7 @@ namespace UnityEngine
             }
         }
 
-        private static IEnumerable<MonoBehaviour> Behaviours() => scene.SelectMany(o => o.components).OfType<MonoBehaviour>();
+        private static IEnumerable<MonoBehaviour> Behaviours() => Object.FindObjectsOfType<MonoBehaviour>();
 
         private static void SendAll(string message)
         {
