@@ -384,8 +384,7 @@ public class PlayerController : Singleton<PlayerController>
                         !neighbor.HasEntryPoint(GridPoint.DirectionOppositeOf(currentDirection)) || 
                         !neighbor.CanCross())
                     {
-                        GridPointDirection newDirection = GridPoint.DirectionOppositeOf(currentDirection);
-                        this.currentDirection = newDirection;
+                        this.currentDirection = GridPoint.DirectionOppositeOf(currentDirection);
                         return;
                     }
                     else
@@ -400,8 +399,7 @@ public class PlayerController : Singleton<PlayerController>
             }
         }
 
-        Vector2 calc = (Vector2)this.transform.position + GridPoint.Vector2FromGridDirection(currentDirection) * currentSpeed;
-        this.transform.position = calc;
+        this.transform.position = (Vector2)this.transform.position + GridPoint.Vector2FromGridDirection(currentDirection) * currentSpeed;
 
         switch(currentDirection)
         {
