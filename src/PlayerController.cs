@@ -450,7 +450,7 @@ public class PlayerController : Singleton<PlayerController>
 
     private void UpdateChargeColorAndSpeed()
     {
-        this.spriteRenderer.color = Color.Lerp(noChargeColor, fullChargeColor, (float)currentCharge / (float)maxCharge);
+        this.spriteRenderer.color = Color.Lerp(noChargeColor, fullChargeColor, (float)currentCharge / maxCharge);
 
         //gives you different speeds depending on how much energy you have
         if (currentCharge == 3)
